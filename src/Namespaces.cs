@@ -1,0 +1,4 @@
+// Namespaces the scripts use but that hold nothing they call.
+namespace DogeRunExtension { }
+
+namespace DogeRun.Inventory { }
