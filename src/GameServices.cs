@@ -28,13 +28,14 @@ public class GameServices : Singleton<GameServices>, OnStateLoadedListener {
 
     public void SignIn() {
         if(!PlayGamesPlatform.Instance.IsAuthenticated()) {
+            IsSigningIn = true;
             // The callback runs once sign-in finishes; on failure nothing is loaded or shown.
             Social.localUser.Authenticate((bool loggedIn) => {
                 print("Logged in");
+                IsSigningIn = false;
                 if(!loggedIn) {
                     return;
                 }
-                IsSigningIn = false;
 
                 // Uses the locally stored high score so progress made while signed out is reported
                 // right after sign-in.
@@ -52,12 +53,13 @@ public class GameServices : Singleton<GameServices>, OnStateLoadedListener {
 
     public void ShowAchivement() {
         if(!PlayGamesPlatform.Instance.IsAuthenticated()) {
+            IsSigningIn = true;
             Social.localUser.Authenticate((bool loggedIn) => {
                 print("Logged in");
+                IsSigningIn = false;
                 if(!loggedIn) {
                     return;
                 }
-                IsSigningIn = false;
                 PlayGamesPlatform.Instance.LoadState(0, this);
                 (Social.Active as PlayGamesPlatform).ShowAchievementsUI();
             });
@@ -177,8 +179,7 @@ public class GameServices : Singleton<GameServices>, OnStateLoadedListener {
     }
 
     void OnGUI() {
-        // Nothing in this class ever sets IsSigningIn to true, so the overlay stays hidden unless
-        // another caller changes it.
+        // Shown while a sign-in started by SignIn or ShowAchivement waits for its callback.
         if(IsSigningIn) {
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), overlayTexture, ScaleMode.StretchToFill);
             GUI.Label(new Rect(Screen.width * 0.5f, Screen.height * 0.5f, 100, 100), "Signing in and loading your progress...", customStyle);

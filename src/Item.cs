@@ -120,18 +120,17 @@ public class Item :  MonoBehaviour {
     void Awake()
     {
         string des = string.Empty;
-        // BarkDelay is scaled by 100 here, but the inventory total prints it unscaled.
         if (bonus.BarkDelay != float.NaN && bonus.BarkDelay != 0)
-            des+="Bark duration +"+(int)(bonus.BarkDelay*100)+" sec\n";
+            des+="Bark duration +"+bonus.BarkDelay+" sec\n";
         if (bonus.BarkExpansion != float.NaN && bonus.BarkExpansion != 0)
             des+="Bark intensity +"+(int)(bonus.BarkExpansion*100)+"%\n";
         if (bonus.Multiplier != float.NaN && bonus.Multiplier != 0)
             des+="Start multiplier "+(int)(bonus.Multiplier*100)+"%\n";
         if (bonus.DoubleJump != float.NaN && bonus.DoubleJump != 0)
             des+="Double jump intensity "+(int)(bonus.DoubleJump*100)+"%\n";
-        // Gravity and Immunity are printed raw, with no scaling by 100.
+        // Immunity is printed raw, as a count.
         if (bonus.Gravity != float.NaN && bonus.Gravity != 0)
-            des+="Gravity -"+bonus.Gravity+"% less\n";
+            des+="Gravity -"+(int)(bonus.Gravity*100)+"% less\n";
         if (bonus.Immunity != float.NaN && bonus.Immunity != 0)
             des+="Immunity to enemies "+bonus.Immunity+" times\n";
 

@@ -173,7 +173,7 @@ public class ScreenManager : Singleton<ScreenManager> {
 				// Stored as TimeSpan text, e.g. "00:12:05.5000000".
 				data.Add("TimeInApp",DateTime.Now.Subtract(startApp).ToString());
 				data.Add("GamePlayied",gamePlayied);
-				data.Add("HiScore",ScoreManager.GetScore());
+				data.Add("HiScore",ScoreManager.GetHiScore());
 
 				data.SaveAsync();
 				// Writes preferences to disk before the app exits.

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -39,6 +40,11 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Cloner.Instantiate(original, position);
+		}
+
+		public static T[] FindObjectsOfType<T>() where T : Component
+		{
+			return PlayerLoop.Components().OfType<T>().Where(c => c.gameObject.activeInHierarchy).ToArray();
 		}
 
 		public static Object FindObjectOfType(Type type)

@@ -96,7 +96,7 @@ namespace UnityEngine
 
 		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
 
-		internal bool Sees(Bounds b)
+		public bool Sees(Bounds b)
 		{
 			Vector3 c = transform.position;
 			return b.max.x >= c.x - halfWidth && b.min.x <= c.x + halfWidth && b.max.y >= c.y - orthographicSize && b.min.y <= c.y + orthographicSize;
