@@ -46,7 +46,11 @@ namespace GooglePlayGames
 
 		public void ReportScore(long score, string board, Action<bool> callback)
 		{
-			if (IsAuthenticated()) scores[board] = Math.Max(score, scores.TryGetValue(board, out var s) ? s : long.MinValue);
+			if (IsAuthenticated())
+			{
+				scores[board] = Math.Max(score, scores.TryGetValue(board, out var s) ? s : long.MinValue);
+				Debug.Log("[games] score " + score + " reported to " + board);
+			}
 			callback(IsAuthenticated());
 		}
 
