@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public static class EncryptedPlayerPrefs {
 
-	private static readonly byte[] secret = SHA256.HashData(Encoding.UTF8.GetBytes("DogeRun.EncryptedPlayerPrefs"));
+	private static readonly byte[] secret = SHA256.HashData(Encoding.UTF8.GetBytes("EncryptedPlayerPrefs secret"));
 
 	private static string HashKey(string key) {
 		return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(key + Convert.ToBase64String(secret))));

@@ -62,11 +62,14 @@ public class JobTests
 		s.Play();
 		ObstacleController obstacle = null;
 		s.RunJumping(() => (obstacle = Object.FindObjectsOfType<ObstacleController>()
-			.FirstOrDefault(o => o.transform.position.x - Session.Player.transform.position.x < 8)) != null);
+			.FirstOrDefault(o => o.transform.position.x - Session.Player.transform.position.x < 8
+				&& Mathf.Abs(o.transform.position.y - Session.Player.transform.position.y) < 1.5f)) != null, 60, false);
 		int score = ScoreManager.GetScore();
-		string output = s.Do("touch 0.8 0.2\nrelease 0.8 0.2\nwait 1");
-		Assert.Contains("[sound] bark", output);
-		Assert.Contains("Animation finished", output);
+		Assert.Contains("[sound] bark", s.Do("touch 0.8 0.2\nrelease 0.8 0.2\nwait 0.2"));
+		var bark = GameObject.Find("bark(Clone)");
+		Assert.True(bark.transform.localScale.y > 0.5f && bark.GetComponent<SpriteRenderer>().color.a < 0.7f);
+		Assert.DoesNotContain("[sound] bark", s.Do("touch 0.8 0.2\nrelease 0.8 0.2\nwait 0.2"));
+		Assert.Contains("Animation finished", s.Do("wait 0.6"));
 		Assert.True(obstacle == null);
 		Assert.True(ScoreManager.GetScore() >= score + 100);
 	}
@@ -241,8 +244,12 @@ public class JobTests
 		float moved = X("startPlatform1(Clone)") - platform;
 		Assert.Equal(moved * 0.2f, X("Mountains") - mountains, 2);
 		Assert.Equal(moved * 0.5f, X("Hills") - hills, 2);
-		s.RunJumping(() => X("Hills") > hills);
+		s.RunJumping(() => X("Hills") > hills && Camera.main.transform.position.y > -11);
 		Assert.InRange(X("Hills") - X("Background"), -40, 0);
+		float rise = Camera.main.transform.position.y + 17;
+		s.Do("wait 0.02");
+		Assert.Equal(rise * 0.1f, GameObject.Find("Mountains").transform.localPosition.y, 2);
+		Assert.Equal(Mathf.Min(rise * 0.3f, 2), GameObject.Find("Hills").transform.localPosition.y, 2);
 	}
 
 	[Fact]

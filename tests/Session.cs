@@ -51,8 +51,8 @@ public class Session
 		WaitUntil(() => Game.gameState == GameController.State.Running);
 	}
 
-	/// <summary>Plays as a person would: jumps before each gap or step up, until the condition holds.</summary>
-	public void RunJumping(Func<bool> until, float seconds = 60)
+	/// <summary>Plays as a person would: jumps before each gap or step up and barks at obstacles, until the condition holds.</summary>
+	public void RunJumping(Func<bool> until, float seconds = 60, bool bark = true)
 	{
 		float held = -1;
 		WaitUntil(() =>
@@ -64,7 +64,7 @@ public class Session
 			var under = ground.FirstOrDefault(b => b.transform.position.x <= p.x + 0.75f && b.transform.position.x + b.size.x >= p.x - 0.75f
 				&& Math.Abs(b.transform.position.y - (p.y - 0.75f)) < 0.2f);
 			var obstacle = UnityEngine.Object.FindObjectsOfType<ObstacleController>().FirstOrDefault(o => o.collider2D.enabled && o.transform.position.x > p.x && o.transform.position.x < p.x + 8 && Math.Abs(o.transform.position.y - p.y) < 1.5f);
-			if (obstacle != null) Do("touch 0.8 0.2\nrelease 0.8 0.2");
+			if (bark && obstacle != null) Do("touch 0.8 0.2\nrelease 0.8 0.2");
 			if (held < 0 && under != null && Player.rigidbody2D.velocity.y == 0)
 			{
 				float edge = under.transform.position.x + under.size.x;

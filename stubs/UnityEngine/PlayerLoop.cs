@@ -136,7 +136,8 @@ namespace UnityEngine
 				if (co.Done) coroutines.Remove(co);
 			}
 			foreach (var c in Components()) if (c is Animator an && Live(an)) an.Advance(Time.deltaTime);
-			foreach (var c in Components()) if (c is Renderer r) r.CheckVisible(Live(r) && Camera.main != null && Camera.main.Sees(r.bounds));
+			Camera view = Camera.main;
+			foreach (var c in Components()) if (c is Renderer r) r.CheckVisible(Live(r) && view != null && view.Sees(r.bounds));
 			GUI.Reset();
 			Broadcast("OnGUI");
 			DestroyPending();
