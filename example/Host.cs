@@ -136,7 +136,9 @@ public static class Host
 			.GroupBy(r => Root(r.transform)))
 		{
 			var own = root.FirstOrDefault(r => r.transform == root.Key);
-			var parts = root.Where(r => r.transform != root.Key).Select(r => r.name + "=" + r.sprite.name);
+			// Parts that wear their root's own look (named after its sprite) are left out.
+			var parts = root.Where(r => r.transform != root.Key && !(own != null && r.sprite.name.StartsWith(own.sprite.name + "_", StringComparison.Ordinal)))
+				.Select(r => r.name + "=" + r.sprite.name);
 			sb.AppendLine("sprite " + root.Key.name + " " + Format(root.Key.position) + ": " + (own != null ? own.sprite.name : "")
 				+ (parts.Any() ? " [" + string.Join(", ", parts) + "]" : ""));
 		}

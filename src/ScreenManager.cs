@@ -123,6 +123,7 @@ public class ScreenManager : Singleton<ScreenManager> {
 		MainMenu.SetActive (true);
 		Title.SetActive (true);
 		HUD.SetActive (false);
+		Singleton<HUDManager>.Instance.ToggleHUD (false);
 		Pause.SetActive (false);
 		DeathMenu.SetActive (false);
 		BackOnPaused.SetActive (false);

@@ -133,7 +133,10 @@ public class JobTests
 		s.Do("tap Back");
 		Assert.Equal(ScreenManager.ScreenState.Main, ScreenManager.Instance.state);
 		Assert.Equal(1, Time.timeScale);
-		Assert.Contains("Play=", s.Screen());
+		string menu = s.Screen();
+		Assert.Contains("Play=", menu);
+		Assert.Contains("gui label Such HiScore", menu);
+		Assert.DoesNotContain("gui label Score:", menu);
 	}
 
 	[Fact]
