@@ -129,8 +129,8 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		[NonSerialized] internal GameObject gameObjectRef;
-		public GameObject gameObject { get { return gameObjectRef; } internal set { gameObjectRef = value; } }
+		[NonSerialized] GameObject owner;
+		public GameObject gameObject { get { return owner; } internal set { owner = value; } }
 		public Transform transform { get { return gameObject == null ? null : gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public override string name { get { return gameObject == null ? null : gameObject.name; } set { gameObject.name = value; } }
@@ -343,22 +343,10 @@ namespace UnityEngine
 				}
 		}
 
+		/// <summary>A reference into the copied hierarchy points at the copy.</summary>
 		static object Remap(object value, Dictionary<Object, Object> map)
 		{
-			if (value is Object o) return map.TryGetValue(o, out var m) ? m : o;
-			if (value is Array a && typeof(Object).IsAssignableFrom(a.GetType().GetElementType()))
-			{
-				var copy = (Array)a.Clone();
-				for (int i = 0; i < copy.Length; i++) copy.SetValue(Remap(copy.GetValue(i), map), i);
-				return copy;
-			}
-			if (value is IList list && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
-			{
-				var copy = (IList)Activator.CreateInstance(value.GetType());
-				foreach (var item in list) copy.Add(Remap(item, map));
-				return copy;
-			}
-			return value;
+			return value is Object o && map.TryGetValue(o, out var m) ? m : value;
 		}
 	}
 }

@@ -10,8 +10,8 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None, Escape }
+	public enum TouchPhase { Began, Stationary, Ended, Canceled }
+	public enum KeyCode { Escape }
 
 	public struct Touch
 	{
@@ -61,7 +61,6 @@ namespace UnityEngine
 		public static TextWriter output = Console.Out;
 		public static void Log(object message) { output.WriteLine(message); }
 		public static void LogWarning(object message) { output.WriteLine(message); }
-		public static void LogError(object message) { output.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) { output.WriteLine(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
 	}
 
@@ -96,7 +95,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(CultureInfo.InvariantCulture); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out var v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		public static void Save()
 		{
@@ -172,9 +170,7 @@ namespace UnityEngine
 			if (methodName != "getMetrics") throw new NotSupportedException(className + "." + methodName);
 			var metrics = (AndroidJavaObject)args[0];
 			metrics.fields["widthPixels"] = Screen.width;
-			metrics.fields["heightPixels"] = Screen.height;
 			metrics.fields["xdpi"] = Screen.dpi;
-			metrics.fields["ydpi"] = Screen.dpi;
 		}
 	}
 
