@@ -156,7 +156,7 @@ public static class Scene
 		LayerMask.names[10] = "Player";
 
 		// Camera: follows the player up and down, never sideways.
-		var cameraObject = Make("Main Camera", null, CameraX, CameraY);
+		var cameraObject = Make("Main Camera");
 		cameraObject.transform.position = new Vector3(CameraX, CameraY, -10);
 		cameraObject.tag = "MainCamera";
 		Add<Camera>(cameraObject).orthographicSize = 8;

@@ -100,8 +100,7 @@ namespace UnityEngine
 		static void Broadcast(string message)
 		{
 			foreach (var c in Components())
-				if (c is MonoBehaviour mb && mb.awoken && mb.started && Live(mb) && Messages.Find(mb.GetType(), message) != null)
-					Messages.Send(mb, message, null);
+				if (c is MonoBehaviour mb && mb.awoken && mb.started && Live(mb)) Messages.Send(mb, message, null);
 		}
 
 		static void StartNew()
@@ -130,7 +129,7 @@ namespace UnityEngine
 			foreach (var co in coroutines.ToArray())
 			{
 				if (!coroutines.Contains(co)) continue;
-				if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { coroutines.Remove(co); continue; }
+				if (co.owner.destroyed) { coroutines.Remove(co); continue; }
 				if (Time.time + 1e-4f < co.resumeAt) continue;
 				co.Advance();
 				if (co.Done) coroutines.Remove(co);
