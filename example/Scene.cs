@@ -137,6 +137,16 @@ public static class Scene
 		return go;
 	}
 
+	/// <summary>A label that shows a member of source, copied every frame.</summary>
+	static void BoundLabel(string name, Transform parent, float y, Component source, string member)
+	{
+		var label = Label(name, parent, 0);
+		label.transform.localPosition = new Vector3(0, y);
+		var binding = Add<PropertyBinding>(label);
+		binding.source = new PropertyReference(source, member);
+		binding.target = new PropertyReference(label.GetComponent<UILabel>(), "text");
+	}
+
 	static GameObject UIButtonObject(string name, Transform parent, float x, GameObject target, string function, string label)
 	{
 		var go = Make(name, parent, x, 0);
@@ -229,6 +239,9 @@ public static class Scene
 		inventory.EquippedItem = new[] { -1, -1, -1 };
 		inventory.SkinReset = NewItem(inventoryList.transform, "Classic Doge", Item.ItemType.Skin, 0, new Bonus(), skin);
 		var infoBox = Make("InfoBox", market.transform, 0, -4);
+		BoundLabel("ItemName", infoBox.transform, 1.5f, inventory, "SelectedItemName");
+		BoundLabel("ItemBonus", infoBox.transform, 0.75f, inventory, "SelectedItemBonus");
+		BoundLabel("BonusTotals", market.transform, -5, inventory, "bonusDescription");
 		UIButtonObject("BuyButton", infoBox.transform, 0, inventoryList, "BuyItem", "Buy");
 		var close = UIButtonObject("CloseButton", infoBox.transform, 2, null, "ButtonClicked", "Close");
 		close.GetComponent<UIButton>().target = close;
@@ -325,16 +338,16 @@ public static class Scene
 		deathTrigger.tag = "deathTrigger";
 		Box(deathTrigger, 400, 6, 0, 0, true);
 
-		// Ambience: faces wait above the screen.
+		// Ambience: faces wait below the screen, where the game puts them back, and rise when shown.
 		var ambience = Add<AmbienceController>(Make("AmbienceController"));
 		ambience.faces = new List<GameObject>();
 		foreach (string face in new[] { "faceWow", "faceSuch" })
 		{
-			var go = Make(face, null, 0, -5);
+			var go = Make(face, null, 0, -30);
 			Sprite(go, Blank(face, 3, 3));
 			var body = Add<Rigidbody2D>(go);
 			body.isKinematic = true;
-			body.gravityScale = 0.05f;
+			body.gravityScale = -0.2f;
 			ambience.faces.Add(go);
 		}
 	}

@@ -191,6 +191,11 @@ public class JobTests
 		string screen = s.Do("tap Inventory\nshow");
 		string[] rows = screen.Split('\n').Where(l => l.StartsWith("ui ")).ToArray();
 		Assert.Equal(new[] { "ui Doge Helmet | 3 | Buy", "ui Party Hat | 12 | Buy", "ui Doge Armour | 8 | Buy", "ui Golden Doge |  | Buy", "ui Bark Booster | 50 | Buy" }, rows.Take(5));
+		screen = s.Do("tap (Armour)Doge Armour\nshow");
+		Assert.Contains("ui Doge Armour\n", screen);
+		Assert.Contains("ui Double jump intensity 60%\nGravity -25% less", screen);
+		Assert.Contains("Immunity to enemies 0 times", screen);
+		s.Do("tap CloseButton");
 		Assert.Contains("ui BuyButton disabled", s.Do("tap (Helmet)Party Hat\nshow"));
 		s.Do("tap CloseButton");
 		Assert.Null(GameObject.Find("InfoBox"));
@@ -199,7 +204,7 @@ public class JobTests
 		Assert.Contains("ui Doge Helmet | 3 | Equip", s.Screen());
 		s.Do("tap (Helmet)Doge Helmet");
 		Assert.Contains("addon2=helmet_2", s.Screen());
-		Assert.Contains("Immunity to enemies 1 times", VMInventory.Instance.bonusDescription);
+		Assert.Contains("Immunity to enemies 1 times", s.Screen());
 		s.Close();
 		s.Start();
 		Assert.Equal(7, DogeCoinManager.Instance.DogeCoinWallet);
@@ -210,6 +215,7 @@ public class JobTests
 		s.Do("tap Pause\ntap Back\ntap Inventory\ntap (Helmet)Doge Helmet");
 		Assert.DoesNotContain("addon2=", s.Screen());
 		Assert.Contains("ui Doge Helmet | 3 | Equip", s.Screen());
+		Assert.Contains("Immunity to enemies 0 times", s.Screen());
 	}
 
 	[Fact]
@@ -227,14 +233,18 @@ public class JobTests
 	}
 
 	[Fact]
-	public void AmbienceFaceDropsInAfterFiveSecondsAndLeavesTenLater()
+	public void AmbienceFaceRisesInEachTimeItIsShownAndLeavesTenSecondsLater()
 	{
 		var s = new Session();
 		Assert.DoesNotContain("ShowFace", s.Do("wait 4.9"));
-		Assert.Contains("ShowFace", s.Do("wait 0.2"));
-		Assert.Matches(@"sprite face\w+ \(", s.Do("wait 2\nshow"));
-		Assert.Contains("RemoveFace", s.Do("wait 8"));
-		Assert.DoesNotContain("sprite face", s.Screen());
+		// Three showings of two faces: one face is shown a second time.
+		for (int shown = 1; shown <= 3; shown++)
+		{
+			s.WaitUntil(() => s.Log.Split("ShowFace").Length > shown, 41);
+			Assert.Matches(@"sprite face\w+ \(", s.Do("wait 2.5\nshow"));
+			Assert.Contains("RemoveFace", s.Do("wait 7.5"));
+			Assert.DoesNotContain("sprite face", s.Screen());
+		}
 	}
 
 	[Fact]

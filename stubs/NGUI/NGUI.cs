@@ -1,6 +1,6 @@
 // Stand-in for the NGUI user-interface library: the grid that sorts and lays out its rows, the
-// stable list it sorts, labels, buttons whose click reaches their target only when enabled, and
-// property references.
+// stable list it sorts, labels, buttons whose click reaches their target only when enabled,
+// property references and the binding that copies one to another.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -79,10 +79,20 @@ public class PropertyReference
 
 	public PropertyReference(Component target, string name) { this.target = target; this.name = name; }
 
+	const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+	/// <summary>The member's value, or null when the component has no such member.</summary>
+	public object Get()
+	{
+		FieldInfo field = target.GetType().GetField(name, flags);
+		if (field != null) return field.GetValue(target);
+		PropertyInfo property = target.GetType().GetProperty(name, flags);
+		return property != null ? property.GetValue(target) : null;
+	}
+
 	/// <summary>Sets the member, converting the value to its type (a number into a label's text).</summary>
 	public bool Set(object value)
 	{
-		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		FieldInfo field = target.GetType().GetField(name, flags);
 		PropertyInfo property = field == null ? target.GetType().GetProperty(name, flags) : null;
 		Type type = field != null ? field.FieldType : property != null ? property.PropertyType : null;
@@ -91,4 +101,13 @@ public class PropertyReference
 		if (field != null) field.SetValue(target, converted); else property.SetValue(target, converted);
 		return true;
 	}
+}
+
+/// <summary>Copies the source's value to the target every frame.</summary>
+public class PropertyBinding : MonoBehaviour
+{
+	public PropertyReference source;
+	public PropertyReference target;
+
+	void Update() { target.Set(source.Get()); }
 }

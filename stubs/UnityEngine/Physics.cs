@@ -9,7 +9,14 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public bool isKinematic;
+		bool kinematic;
+
+		/// <summary>Out of the physics' control: gravity and landing leave it, and it stops when made so.</summary>
+		public bool isKinematic
+		{
+			get { return kinematic; }
+			set { if (value) velocity = new Vector2(); kinematic = value; }
+		}
 		public float mass = 1;
 		public float gravityScale = 1;
 
