@@ -241,7 +241,7 @@ public static class Scene
 		var infoBox = Make("InfoBox", market.transform, 0, -4);
 		BoundLabel("ItemName", infoBox.transform, 1.5f, inventory, "SelectedItemName");
 		BoundLabel("ItemBonus", infoBox.transform, 0.75f, inventory, "SelectedItemBonus");
-		BoundLabel("BonusTotals", market.transform, -5, inventory, "bonusDescription");
+		BoundLabel("BonusTotals", listUI.transform, -8, inventory, "bonusDescription");
 		UIButtonObject("BuyButton", infoBox.transform, 0, inventoryList, "BuyItem", "Buy");
 		var close = UIButtonObject("CloseButton", infoBox.transform, 2, null, "ButtonClicked", "Close");
 		close.GetComponent<UIButton>().target = close;

@@ -188,6 +188,7 @@ public class JobTests
 		EncryptedPlayerPrefs.SetInt("DogeCoinWallet", 10);
 		s.Close();
 		s.Start();
+		Assert.DoesNotContain("Immunity to enemies", s.Screen());
 		string screen = s.Do("tap Inventory\nshow");
 		string[] rows = screen.Split('\n').Where(l => l.StartsWith("ui ")).ToArray();
 		Assert.Equal(new[] { "ui Doge Helmet | 3 | Buy", "ui Party Hat | 12 | Buy", "ui Doge Armour | 8 | Buy", "ui Golden Doge |  | Buy", "ui Bark Booster | 50 | Buy" }, rows.Take(5));
