@@ -120,8 +120,6 @@ public static class Host
 		PlayerLoop.Step();
 	}
 
-	static string Format(Vector3 p) { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", p.x, p.y); }
-
 	/// <summary>What is on the screen: the GUI of the last frame, text elements, UI rows and visible sprites.</summary>
 	public static string Show()
 	{
@@ -139,7 +137,7 @@ public static class Host
 			// Parts that wear their root's own look (named after its sprite) are left out.
 			var parts = root.Where(r => r.transform != root.Key && !(own != null && r.sprite.name.StartsWith(own.sprite.name + "_", StringComparison.Ordinal)))
 				.Select(r => r.name + "=" + r.sprite.name);
-			sb.AppendLine("sprite " + root.Key.name + " " + Format(root.Key.position) + ": " + (own != null ? own.sprite.name : "")
+			sb.AppendLine("sprite " + root.Key.name + " " + (Vector2)root.Key.position + ": " + (own != null ? own.sprite.name : "")
 				+ (parts.Any() ? " [" + string.Join(", ", parts) + "]" : ""));
 		}
 		var music = Camera.main.audio;
