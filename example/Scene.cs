@@ -209,12 +209,12 @@ public static class Scene
 		Resources.Add("Bullet", bark);
 		controller.bullet = bark.GetComponent<Rigidbody2D>();
 
-		// The shop: rows first, so they hear their items' first refresh.
+		// The shop: the items wake before their rows.
 		var market = Make("MarketUIRoot");
+		var inventoryList = Make("InventoryList", market.transform);
 		var listUI = Make("InventoryListUI", market.transform, 0, 3);
 		var grid = Make("ItemListGrid", listUI.transform);
 		Add<ItemListGrid>(grid);
-		var inventoryList = Make("InventoryList", market.transform);
 		var rows = new List<InventoryPropertyBinding>();
 		string[] names = { "Bark Booster", "Golden Doge", "Party Hat", "Doge Armour", "Doge Helmet" };
 		foreach (string name in names)

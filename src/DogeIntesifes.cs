@@ -8,12 +8,12 @@ public class DogeIntesifes : MonoBehaviour {
   bool triggered;
 
   /// <summary>
-  /// Set on the first player exit. Every later exit is ignored.
+  /// Set on the first player exit. Every later entry and exit is ignored.
   /// </summary>
   bool stapIt = false;
 
   void OnTriggerEnter2D(Collider2D coll) {
-    if (coll.tag == "Player" && !triggered) {
+    if (coll.tag == "Player" && !triggered && !stapIt) {
 
       CameraFollow.IsShaking = true;
       ScoreManager.AddMultiplier(0.5f);

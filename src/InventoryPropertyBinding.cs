@@ -29,8 +29,8 @@ public class InventoryPropertyBinding : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        // A free item shows only its name. A priced one also gets renamed, shows its cost and
-        // takes the initial button text.
+        // A free item shows only its name. A priced one also gets renamed and shows its cost. Both
+        // take the initial button text.
         if (item.DogecoinRequested == 0)
         {
             LabelNameRef.Set(item.Name);
@@ -40,8 +40,8 @@ public class InventoryPropertyBinding : MonoBehaviour {
             this.gameObject.name = "("+item.type.ToString()+")"+item.Name;
             LabelNameRef.Set(item.Name);
             DogeCoinLabel.Set((item.DogecoinRequested));
-            ButtonLabelRef = item.ButtonString;
         }
+        RefreshButton();
     
 	}
 

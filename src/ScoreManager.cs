@@ -25,6 +25,7 @@ public class ScoreManager : MonoBehaviour
 	{
 		TriggerNewHighScore = false;
 		Score = 0;
+		MultiplierCoin = 1;
 		Multiplier = 1 + MultiplierAddon;
 		LastHiScore = EncryptedPlayerPrefs.GetFloat ("HiScore", 0);
 	}

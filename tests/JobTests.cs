@@ -82,8 +82,14 @@ public class JobTests
 		s.RunJumping(() => DogeCoinManager.Instance.DogeCoinWallet >= 1);
 		Assert.Contains("gui label Wow, such coin", s.Screen());
 		int score = ScoreManager.GetScore();
-		s.RunJumping(() => DogeCoinManager.Instance.DogeCoinWallet >= 2);
+		s.RunJumping(() => DogeCoinManager.Instance.DogeCoinWallet >= 2 && Object.FindObjectsOfType<BonusController>()
+			.All(b => b.bonusType != BonusController.BonusType.DogeCoin || b.transform.position.x > Camera.main.ViewportToWorldPoint(new Vector3(1, 0)).x + 1));
 		Assert.True(ScoreManager.GetScore() - score >= 20);
+		// The next run's first coin starts a new streak.
+		s.Do("tap Pause\ntap Back");
+		s.Play();
+		s.RunJumping(() => DogeCoinManager.Instance.DogeCoinWallet >= 3 || (score = ScoreManager.GetScore()) < 0);
+		Assert.InRange(ScoreManager.GetScore() - score, 10, 11);
 	}
 
 	[Fact]
@@ -115,6 +121,12 @@ public class JobTests
 		Assert.Contains("gui label WOW, Much intense", s.Screen());
 		s.RunJumping(() => !CameraFollow.IsShaking);
 		Assert.Contains("gui label 0% Cooler", s.Screen());
+		// The other zone works once: leaving undoes its 50%, a second visit adds nothing.
+		var zone = new GameObject("zone").AddComponent<DogeIntesifes>();
+		foreach (string message in new[] { "OnTriggerEnter2D", "OnTriggerExit2D", "OnTriggerEnter2D", "OnTriggerExit2D" })
+			zone.SendMessage(message, Session.Player.collider2D);
+		Assert.Equal(0, ScoreManager.GetCooler());
+		Assert.False(CameraFollow.IsShaking);
 	}
 
 	[Fact]
