@@ -18,7 +18,7 @@ public class GUITextColorChanger : MonoBehaviour {
 	}
 	
 	void Update () {
-    elapsedTime += Time.fixedDeltaTime;
+    elapsedTime += Time.deltaTime;
     if (elapsedTime >= ChangeColorTime) {
       // Hue steps 0.01 per tick and wraps at 1. A full cycle is 100 ticks, about 30 seconds at the
       // default 0.3.

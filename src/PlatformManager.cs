@@ -184,7 +184,7 @@ public class PlatformManager:Singleton<PlatformManager>
 		// top when too high.
 		if (y < minScreenY) {
 			y = minScreenY + 0.5f;
-		} else if ((y+yRndrefab)> maxScreenY) {
+		} else if (y > maxScreenY) {
 			y = maxScreenY-rndPlatform.renderer.bounds.size.y-2.0f;
 		}
 
