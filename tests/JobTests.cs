@@ -83,12 +83,17 @@ public class JobTests
 		Assert.Contains("gui label Wow, such coin", s.Screen());
 		int score = ScoreManager.GetScore();
 		s.RunJumping(() => DogeCoinManager.Instance.DogeCoinWallet >= 2 && Object.FindObjectsOfType<BonusController>()
-			.All(b => b.bonusType != BonusController.BonusType.DogeCoin || b.transform.position.x > Camera.main.ViewportToWorldPoint(new Vector3(1, 0)).x + 1));
+			.All(b => b.bonusType != BonusController.BonusType.DogeCoin || b.transform.position.x > ScreenManager.Instance.topRight.x + 1));
 		Assert.True(ScoreManager.GetScore() - score >= 20);
 		// The next run's first coin starts a new streak.
 		s.Do("tap Pause\ntap Back");
 		s.Play();
-		s.RunJumping(() => DogeCoinManager.Instance.DogeCoinWallet >= 3 || (score = ScoreManager.GetScore()) < 0);
+		s.RunJumping(() =>
+		{
+			if (DogeCoinManager.Instance.DogeCoinWallet >= 3) return true;
+			score = ScoreManager.GetScore();
+			return false;
+		});
 		Assert.InRange(ScoreManager.GetScore() - score, 10, 11);
 	}
 
