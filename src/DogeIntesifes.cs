@@ -19,7 +19,7 @@ public class DogeIntesifes : MonoBehaviour {
       ScoreManager.AddMultiplier(0.5f);
       Singleton<HUDManager>.Instance.ShowText(message);
       triggered = true;
-      Singleton<GameServices>.Instance.AddIntesiferScore();
+      Singleton<GameServices>.Instance.AddIntensifierScore();
     }
   }
 

@@ -200,7 +200,7 @@ public class GameController : Singleton<GameController> {
         CameraFollow.IsShaking = true;
         ScoreManager.AddMultiplier(0.5f);
         hudManager.ShowText(messageDogeIntensifier);
-        Singleton<GameServices>.Instance.AddIntesiferScore();
+        Singleton<GameServices>.Instance.AddIntensifierScore();
         dogeIntensifierActivated = true;
       }
     } else if (dogeIntensifierActivated) {

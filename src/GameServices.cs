@@ -160,7 +160,7 @@ public class GameServices : Singleton<GameServices>, OnStateLoadedListener {
         }
      }
 
-    public void AddIntesiferScore() {
+    public void AddIntensifierScore() {
         if (!PlayGamesPlatform.Instance.IsAuthenticated()) {
             return;
         }

@@ -30,7 +30,7 @@ public class PlatformManager:Singleton<PlatformManager>
 	public int CoinCadence = 3;
 	private int NextCoin;
 	public int IntensifierCadence = 10;
-	private int NextInstensifer = -1;
+	private int NextIntensifier = -1;
 
 
 	
@@ -113,7 +113,7 @@ public class PlatformManager:Singleton<PlatformManager>
 		newY = UnityEngine.Random.value >= 0 ? newY : -newY;
 			
 		UnityEngine.Object rndPlatform;
-		if (AddIntensifer ()) {
+		if (AddIntensifier ()) {
 			rndPlatform = prefabManager.GetDogeIntensifier ();
 		} else {
 			rndPlatform = prefabManager.GetRandomPlatform ();
@@ -161,7 +161,7 @@ public class PlatformManager:Singleton<PlatformManager>
 		
 		GameObject lastPlatform = LastPlatform;
 		GameObject rndPlatform;
-		if (AddIntensifer ()) {
+		if (AddIntensifier ()) {
 			rndPlatform = prefabManager.GetDogeIntensifier ();
 		} else {
 			rndPlatform = prefabManager.GetRandomPlatform ();
@@ -283,14 +283,14 @@ public class PlatformManager:Singleton<PlatformManager>
 	/// Returns true only when the counter has counted down to exactly 0; the initial -1 resets
 	/// without spawning, so the first run skips an intensifier.
 	/// </summary>
-	private bool AddIntensifer(){
-		if (NextInstensifer <= 0) {
-			bool ret = (NextInstensifer==0)?true:false;
-			NextInstensifer = (int)UnityEngine.Random.Range(IntensifierCadence-1, IntensifierCadence+1);
+	private bool AddIntensifier(){
+		if (NextIntensifier <= 0) {
+			bool ret = (NextIntensifier==0)?true:false;
+			NextIntensifier = (int)UnityEngine.Random.Range(IntensifierCadence-1, IntensifierCadence+1);
 			return ret;
 		}
 
-		--NextInstensifer;
+		--NextIntensifier;
 		return false;
 	}
 

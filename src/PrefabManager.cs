@@ -12,7 +12,7 @@ public class PrefabManager : Singleton<PrefabManager>
 	private UnityEngine.Object dogeCoin;
 	private UnityEngine.Object videoCard;
 	private UnityEngine.Object[] StrangePlatform;
-	private UnityEngine.Object DogeIntesifer;
+	private UnityEngine.Object DogeIntensifier;
 	
 
 	
@@ -39,7 +39,7 @@ public class PrefabManager : Singleton<PrefabManager>
 
 		foreach (Object obj in StrangePlatform) {
 			if (obj.name == "dogeIntensifies") {
-				DogeIntesifer = obj;
+				DogeIntensifier = obj;
 			} 
 		}
 	}
@@ -68,9 +68,9 @@ public class PrefabManager : Singleton<PrefabManager>
 	}
 
 	public GameObject GetDogeIntensifier(){
-		if (DogeIntesifer != null) {
+		if (DogeIntensifier != null) {
 				// Returns null if no "dogeIntensifies" prefab exists.
-				return (GameObject)Instantiate (DogeIntesifer, Vector3.zero, Quaternion.identity);
+				return (GameObject)Instantiate (DogeIntensifier, Vector3.zero, Quaternion.identity);
 		}
 		return null;
 	}
