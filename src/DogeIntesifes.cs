@@ -10,10 +10,10 @@ public class DogeIntesifes : MonoBehaviour {
   /// <summary>
   /// Set on the first player exit. Every later entry and exit is ignored.
   /// </summary>
-  bool stapIt = false;
+  bool stopped = false;
 
   void OnTriggerEnter2D(Collider2D coll) {
-    if (coll.tag == "Player" && !triggered && !stapIt) {
+    if (coll.tag == "Player" && !triggered && !stopped) {
 
       CameraFollow.IsShaking = true;
       ScoreManager.AddMultiplier(0.5f);
@@ -25,14 +25,14 @@ public class DogeIntesifes : MonoBehaviour {
 
   void OnTriggerExit2D(Collider2D coll) {
     Debug.Log(coll.tag);
-    if (coll.tag == "Player" && !stapIt) {
+    if (coll.tag == "Player" && !stopped) {
       CameraFollow.IsShaking = false;
       // Only removes the multiplier this zone added on entry.
       if (triggered) {
         ScoreManager.RemoveMultiplier(0.5f);
       }
       triggered = false;
-      stapIt = true;
+      stopped = true;
     }
   }
 }

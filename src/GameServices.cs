@@ -115,8 +115,8 @@ public class GameServices : Singleton<GameServices>, OnStateLoadedListener {
         return s2;
     }
 
-    public void OnStateSaved (bool succes, int slot) {
-        print("State saved " + succes + " " + ScoreManager.GetHiScore());
+    public void OnStateSaved (bool success, int slot) {
+        print("State saved " + success + " " + ScoreManager.GetHiScore());
     }
 
     /// <summary>

@@ -56,7 +56,7 @@ public class InventoryPropertyBinding : MonoBehaviour {
 
     public void ButtonClicked()
     {
-        item.OnButtonClikked();
+        item.OnButtonClicked();
         RefreshButton();
     }
 }

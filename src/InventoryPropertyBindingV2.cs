@@ -46,7 +46,7 @@ public class InventoryPropertyBindingV2 : MonoBehaviour {
 
     public void ButtonClicked()
     {
-        item.OnButtonClikked();
+        item.OnButtonClicked();
         RefreshButton();
     }
 }

@@ -142,7 +142,7 @@ public class Item :  MonoBehaviour {
     /// An owned item toggles worn/unworn through the inventory. An unowned one opens the buy box,
     /// passing whether it is affordable.
     /// </summary>
-    public void OnButtonClikked()
+    public void OnButtonClicked()
     {
         // Needs an object named "InventoryList" that carries a VMInventory in the scene. Otherwise
         // this throws.

@@ -120,9 +120,9 @@ public class PlatformManager:Singleton<PlatformManager>
 		}
 		
 		GameObject lastPlatform = LastPlatform;
-		Vector3 lastSize = lastPlatform.transform.position;
-		float newX = lastSize.x + lastPlatform.renderer.bounds.size.x + (calcolaGittata.x * 0.66f);
-		float y = lastSize.y + newY;
+		Vector3 lastPosition = lastPlatform.transform.position;
+		float newX = lastPosition.x + lastPlatform.renderer.bounds.size.x + (calcolaGittata.x * 0.66f);
+		float y = lastPosition.y + newY;
 		float platformYsize = ((BoxCollider2D)playerController.gameObject.collider2D).size.y;
 		
 		float maxY = screenManager.topRight.y;
@@ -136,7 +136,7 @@ public class PlatformManager:Singleton<PlatformManager>
 		}
 		
 		lastPlatform = (GameObject)rndPlatform;
-		lastPlatform.transform.position = new Vector3 (newX, y, lastSize.z);
+		lastPlatform.transform.position = new Vector3 (newX, y, lastPosition.z);
 		
 		allPlatform.Add (lastPlatform);
 
@@ -169,16 +169,16 @@ public class PlatformManager:Singleton<PlatformManager>
 
 		// Platforms must have "endY" and "startY" children; the new one's startY is placed
 		// relative to the previous one's endY.
-		Vector3 lastStartY = lastPlatform.transform.FindChild("endY").position;
+		Vector3 lastEndY = lastPlatform.transform.FindChild("endY").position;
 		Vector3 rndStartY = rndPlatform.transform.FindChild("startY").position;
 
 		
 		// Offset from the prefab's startY marker to its pivot, so positioning by marker still sets
 		// the pivot correctly.
-		float yRndrefab = rndPlatform.transform.position.y - rndStartY.y;
-		float xRndPreFab = rndPlatform.transform.position.x - rndStartY.x;
+		float yRndPrefab = rndPlatform.transform.position.y - rndStartY.y;
+		float xRndPrefab = rndPlatform.transform.position.x - rndStartY.x;
 
-		float y = lastStartY.y + diffY + yRndrefab;
+		float y = lastEndY.y + diffY + yRndPrefab;
 
 		// Keeps the new platform inside the camera's vertical range, dropping it 2 units below the
 		// top when too high.
@@ -188,9 +188,9 @@ public class PlatformManager:Singleton<PlatformManager>
 			y = maxScreenY-rndPlatform.renderer.bounds.size.y-2.0f;
 		}
 
-		float lastEndX = lastStartY.x;
+		float lastEndX = lastEndY.x;
 
-		float x = lastEndX + diffX + xRndPreFab;
+		float x = lastEndX + diffX + xRndPrefab;
 		
 		
 		rndPlatform.transform.position = new Vector3 (x, y, lastPlatform.transform.position.z);
@@ -202,7 +202,7 @@ public class PlatformManager:Singleton<PlatformManager>
 		AddObstacle (rndPlatform);
 		// offsetY is the pivot height difference between the two platforms, used to lift the
 		// second coin toward the new platform.
-		DropCoinBetweenTwoPlatforms (lastPlatform, rndPlatform, jumpDistance.y, diffX, y-lastPlatform.transform.position.y, lastStartY);
+		DropCoinBetweenTwoPlatforms (lastPlatform, rndPlatform, jumpDistance.y, diffX, y-lastPlatform.transform.position.y, lastEndY);
 	}
 
 	private void DropCoinBetweenTwoPlatforms(GameObject p1, GameObject p2, float maxDiffY, float maxDiffx, float offsetY,Vector3 positionStartJump){

@@ -206,8 +206,8 @@ public class PlayerController:Singleton<PlayerController>
 			if (bullet != null) {
 				Vector3 currPosition = transform.position;
 				currPosition = new Vector3(currPosition.x+2f, currPosition.y, currPosition.z);
-				Rigidbody2D bulllet = Instantiate (bullet, currPosition, Quaternion.Euler (new Vector3 (0, 0, 0))) as Rigidbody2D;
-				bulllet.velocity = new Vector2 (bulletSpeed, 0);
+				Rigidbody2D newBullet = Instantiate (bullet, currPosition, Quaternion.Euler (new Vector3 (0, 0, 0))) as Rigidbody2D;
+				newBullet.velocity = new Vector2 (bulletSpeed, 0);
 			}
 			
 			wantFire = false;

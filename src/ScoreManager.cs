@@ -16,7 +16,7 @@ public class ScoreManager : MonoBehaviour
 	private static float LastHiScore = EncryptedPlayerPrefs.GetFloat ("HiScore", 0);
 	private static bool TriggerNewHighScore = false;
 
-	public static string[] ObstacleDestroiedMessages = new string[] {
+	public static string[] ObstacleDestroyedMessages = new string[] {
 					"Lol pwned",
 					"B00m! H34dsh0t!"	
 			};
@@ -62,7 +62,7 @@ public class ScoreManager : MonoBehaviour
 	
 	public static void ObstacleDestroyed ()
 	{
-			Singleton<HUDManager>.Instance.ShowText(ObstacleDestroiedMessages[Random.Range(0, ObstacleDestroiedMessages.Length)]);
+			Singleton<HUDManager>.Instance.ShowText(ObstacleDestroyedMessages[Random.Range(0, ObstacleDestroyedMessages.Length)]);
 			AddPoint (100 * Multiplier);
 	}
 	

@@ -39,7 +39,7 @@ public class ScreenManager : Singleton<ScreenManager> {
 	public ScreenState state;
 
 	DateTime startApp;
-	int gamePlayied;
+	int gamePlayed;
 
 	private void Awake()
 	{
@@ -96,7 +96,7 @@ public class ScreenManager : Singleton<ScreenManager> {
 	public void EndGame() {
 		// Counts the games ended in this session only. It is sent with the quit stats and not
 		// stored.
-		gamePlayied ++;
+		gamePlayed ++;
 		Debug.Log ("Screen manager endgame");
 		DeathMenu.SetActive (true);
 		Singleton<HUDManager>.Instance.ToggleHUD (false);
@@ -173,7 +173,7 @@ public class ScreenManager : Singleton<ScreenManager> {
 				ParseObject data = new ParseObject("Stats");
 				// Stored as TimeSpan text, e.g. "00:12:05.5000000".
 				data.Add("TimeInApp",DateTime.Now.Subtract(startApp).ToString());
-				data.Add("GamePlayied",gamePlayied);
+				data.Add("GamePlayied",gamePlayed);
 				data.Add("HiScore",ScoreManager.GetHiScore());
 
 				data.SaveAsync();
