@@ -29,8 +29,6 @@ public class AdvertisingController : Singleton<AdvertisingController> {
 
     AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 
-    AndroidJavaClass displayMetricsClass = new AndroidJavaClass("android.util.DisplayMetrics");
-
     AndroidJavaObject displayMetrics = new AndroidJavaObject("android.util.DisplayMetrics");
 
     AndroidJavaObject activityContext = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");

@@ -39,7 +39,7 @@ public class InventoryPropertyBinding : MonoBehaviour {
         {
             this.gameObject.name = "("+item.type.ToString()+")"+item.Name;
             LabelNameRef.Set(item.Name);
-            DogeCoinLabel.Set((item.DogecoinRequested));
+            DogeCoinLabel.Set(item.DogecoinRequested);
         }
         RefreshButton();
     

@@ -20,7 +20,7 @@ public class InventoryPropertyBindingV2 : MonoBehaviour {
         {
             this.gameObject.name = "(" + item.type.ToString() + ")" + item.Name;
             LabelNameRef.Set(item.Name);
-            DogeCoinLabel.Set((item.DogecoinRequested));
+            DogeCoinLabel.Set(item.DogecoinRequested);
             ButtonLabelRef = item.ButtonString;
         }
 

@@ -32,16 +32,16 @@ public class ItemListGrid : UIGrid {
     /// </summary>
     public static int ByMoney(Transform t1, Transform t2)
     {
-        Item item1 = (t1.GetComponent(typeof(InventoryPropertyBinding)) as InventoryPropertyBinding).item;
-        Item item2 = (t2.GetComponent(typeof(InventoryPropertyBinding)) as InventoryPropertyBinding).item;
+        Item item1 = t1.GetComponent<InventoryPropertyBinding>().item;
+        Item item2 = t2.GetComponent<InventoryPropertyBinding>().item;
 
         return item1.DogecoinRequested.CompareTo(item2.DogecoinRequested);
     }
     public static int ByType(Transform t1, Transform t2)
     {
         
-        Item item1 = (t1.GetComponent(typeof(InventoryPropertyBinding)) as InventoryPropertyBinding).item;
-        Item item2 = (t2.GetComponent(typeof(InventoryPropertyBinding)) as InventoryPropertyBinding).item;
+        Item item1 = t1.GetComponent<InventoryPropertyBinding>().item;
+        Item item2 = t2.GetComponent<InventoryPropertyBinding>().item;
        
         return ValueOfType(item1) - ValueOfType(item2);
     }

@@ -156,7 +156,7 @@ public class MainMenu : MonoBehaviour {
     /// </summary>
     void TogglePause()
     {
-        Singleton<ScreenManager>.Instance.TogglePause(!(Time.timeScale == 0));
+        Singleton<ScreenManager>.Instance.TogglePause(Time.timeScale != 0);
    
     }
     #endregion

@@ -209,7 +209,7 @@ public class PlatformManager:Singleton<PlatformManager>
 		// Counts down per platform; at zero two coins are placed along the jump and the counter is
 		// reset to a random value near DogeCoinOnJumpCadence.
 		if (NextDogeCoinOnJump == 0) {
-			NextDogeCoinOnJump = (int)UnityEngine.Random.Range(DogeCoinOnJumpCadence-1, DogeCoinOnJumpCadence+1);
+			NextDogeCoinOnJump = UnityEngine.Random.Range(DogeCoinOnJumpCadence-1, DogeCoinOnJumpCadence+1);
 			//FARLO SPAWNARE TRA LE DUE
 			Vector3 position = positionStartJump + new Vector3(maxDiffx/3f,maxDiffY/2.0f,0);
 			GameObject dCoin = prefabManager.GetDogeCoin(position);
@@ -247,9 +247,9 @@ public class PlatformManager:Singleton<PlatformManager>
 		// Counting starts on the platform after a reset, so placement happens when the decrement
 		// reaches zero, not on reset.
 		if (NextMultiplier == 0) {
-			// Random.Range with float bounds can return values slightly below MultiplierCadence +
-			// 1, so the cast yields MultiplierCadence - 1 or MultiplierCadence.
-			NextMultiplier = (int)UnityEngine.Random.Range(MultiplierCadence-1, MultiplierCadence+1);
+			// Random.Range with int bounds leaves out the upper one, so this is MultiplierCadence - 1
+			// or MultiplierCadence.
+			NextMultiplier = UnityEngine.Random.Range(MultiplierCadence-1, MultiplierCadence+1);
 		} else {
 			NextMultiplier--;
 			
@@ -264,7 +264,7 @@ public class PlatformManager:Singleton<PlatformManager>
 
 	private void AddObstacle(GameObject platform){
 		if (NextObstacle == 0) {
-			NextObstacle = (int)UnityEngine.Random.Range(ObstacleCadence-1, ObstacleCadence+1);
+			NextObstacle = UnityEngine.Random.Range(ObstacleCadence-1, ObstacleCadence+1);
 		} else {
 			NextObstacle--;
 
@@ -285,8 +285,8 @@ public class PlatformManager:Singleton<PlatformManager>
 	/// </summary>
 	private bool AddIntensifier(){
 		if (NextIntensifier <= 0) {
-			bool ret = (NextIntensifier==0)?true:false;
-			NextIntensifier = (int)UnityEngine.Random.Range(IntensifierCadence-1, IntensifierCadence+1);
+			bool ret = NextIntensifier==0;
+			NextIntensifier = UnityEngine.Random.Range(IntensifierCadence-1, IntensifierCadence+1);
 			return ret;
 		}
 
@@ -305,9 +305,9 @@ public class PlatformManager:Singleton<PlatformManager>
 	public void BuildStartup(){
 		// The three opening platforms at fixed positions; every later platform is placed relative
 		// to the last of these.
-		allPlatform.Add(((GameObject)Instantiate (basePlatform,new Vector3(0,-16f),Quaternion.identity)));
-		allPlatform.Add(((GameObject)Instantiate (basePlatform2,new Vector3(30f,-12.8f),Quaternion.identity)));
-		allPlatform.Add(((GameObject)Instantiate (basePlatform3,new Vector3(55f,-15f),Quaternion.identity)));
+		allPlatform.Add((GameObject)Instantiate (basePlatform,new Vector3(0,-16f),Quaternion.identity));
+		allPlatform.Add((GameObject)Instantiate (basePlatform2,new Vector3(30f,-12.8f),Quaternion.identity));
+		allPlatform.Add((GameObject)Instantiate (basePlatform3,new Vector3(55f,-15f),Quaternion.identity));
 	}	
 	
 	

@@ -206,7 +206,7 @@ public class PlayerController:Singleton<PlayerController>
 			if (bullet != null) {
 				Vector3 currPosition = transform.position;
 				currPosition = new Vector3(currPosition.x+2f, currPosition.y, currPosition.z);
-				Rigidbody2D newBullet = Instantiate (bullet, currPosition, Quaternion.Euler (new Vector3 (0, 0, 0))) as Rigidbody2D;
+				Rigidbody2D newBullet = Instantiate (bullet, currPosition, Quaternion.identity) as Rigidbody2D;
 				newBullet.velocity = new Vector2 (bulletSpeed, 0);
 			}
 			

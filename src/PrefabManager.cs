@@ -47,7 +47,7 @@ public class PrefabManager : Singleton<PrefabManager>
 	public GameObject GetRandomPlatform(){
 		if (PlatformPrefabs.Length > 0) {
 			// Integer Random.Range excludes the upper bound, so every index is valid.
-			return ((GameObject)Instantiate (PlatformPrefabs[UnityEngine.Random.Range(0,PlatformPrefabs.Length)], Vector3.zero, Quaternion.identity));
+			return (GameObject)Instantiate (PlatformPrefabs[UnityEngine.Random.Range(0,PlatformPrefabs.Length)], Vector3.zero, Quaternion.identity);
 		}
 		return null;
 	}
@@ -62,7 +62,7 @@ public class PrefabManager : Singleton<PrefabManager>
 	}
 	public GameObject getRandomObstacle(Vector3 pos){
 		if (ObstaclePrefabs.Length > 0) {
-			return ((GameObject)Instantiate (ObstaclePrefabs[UnityEngine.Random.Range(0,ObstaclePrefabs.Length)], pos, Quaternion.identity));
+			return (GameObject)Instantiate (ObstaclePrefabs[UnityEngine.Random.Range(0,ObstaclePrefabs.Length)], pos, Quaternion.identity);
 		} 
 		return null;
 	}

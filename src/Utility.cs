@@ -28,7 +28,6 @@ public class Utility
 	public static string ColorToHex(Color32 color)
 	{
 		// Alpha is ignored and always "ff", e.g. (255,128,0) gives "ff8000ff".
-		string hexFormat = (color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2") + "ff").ToLower();
-		return hexFormat;
+		return (color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2") + "ff").ToLower();
 	}
 }

@@ -113,10 +113,8 @@ public class VMInventory : Singleton<VMInventory>  {
         if (i != -1)
         {
             Debug.Log("Equipping " + i + " " + SelectedItem.name);
-            int index;
             //Get index in the array
-
-            index = Array.FindIndex(Items, item => item.Name == SelectedItem.Name);
+            int index = Array.FindIndex(Items, item => item.Name == SelectedItem.Name);
 
 
             // Decided before UnequipItem clears the slot. Selecting the item that is already worn

@@ -32,7 +32,6 @@ namespace UnityEngine
 	public struct Quaternion
 	{
 		public static Quaternion identity { get { return new Quaternion(); } }
-		public static Quaternion Euler(Vector3 euler) { return identity; }
 	}
 
 	public struct Rect

@@ -136,7 +136,6 @@ namespace UnityEngine
 		public override string name { get { return gameObject == null ? null : gameObject.name; } set { gameObject.name = value; } }
 
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() where T : class
 		{
 			if (!gameObject.activeInHierarchy) return null;
