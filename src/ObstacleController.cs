@@ -43,7 +43,7 @@ public class ObstacleController : MonoBehaviour
 			spriteRender.color = c;
 
 			// Grows 0.05 per frame, so the final size depends on frame rate, not on ExplosionTime.
-			transform.localScale = new Vector3(transform.localScale.x+(0.05f),transform.localScale.y+(0.05f),transform.localScale.z);
+			transform.localScale = new Vector3(transform.localScale.x+0.05f,transform.localScale.y+0.05f,transform.localScale.z);
 
 			if (elapsedTime >= ExplosionTime) {
 				finishAnimation ();
